@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class Utilities
+{
+	public static bool CheckIfInternetConnection()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+}
