@@ -97,7 +97,7 @@ public class GameplayUIController : MonoBehaviour
 		gameOverText.text = (gameWon == true) ? gameWonString : gameLostString;
 
 		// Rating and continuing both need a connection; the continue button's interactable state
-		// is overwritten again below.
+		// is narrowed again below.
 		rateButton.interactable = continueButton.interactable = Utilities.CheckIfInternetConnection();
 
 		nextLevelButton.interactable = gameWon;
@@ -119,7 +119,7 @@ public class GameplayUIController : MonoBehaviour
 		}
 
 		// Continuing is offered only once per game and only after a loss.
-		continueButton.interactable = (GameplayManager.singleton.continuedGame == false) && (gameWon == false);
+		continueButton.interactable &= (GameplayManager.singleton.continuedGame == false) && (gameWon == false);
 
 		if (GamePreferences.singleton != null)
 		{
@@ -156,10 +156,6 @@ public class GameplayUIController : MonoBehaviour
 
 	public void UIButton_ContinueGame()
 	{
-		// The game is continued before the ad is requested, and the ad result handler calls
-		// ContinueGame again when the video finishes.
-		GameplayManager.singleton.ContinueGame();
-
 		if (AdsManager.singleton != null)
 		{
             AdsManager.singleton.UNITY_ADS_ShowRewardedVideo_To_Continue_Game();
