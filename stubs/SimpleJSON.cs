@@ -1,7 +1,6 @@
 // Small working replacement for SimpleJSON: JSON.Parse, the string indexer, AsInt, AsBool and ToJSON,
 // handing the parsing and writing on to System.Text.Json. A missing key reads as empty, and setting a
 // value through a chain of missing keys creates them.
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace SimpleJSON
@@ -52,6 +51,7 @@ namespace SimpleJSON
 			set => Set(JsonValue.Create(value));
 		}
 
-		public string ToJSON(int indent) => Value?.ToJsonString(new JsonSerializerOptions { WriteIndented = indent > 0 }) ?? "";
+		// Written on one line, whatever the indent, so that each save reads as one log line.
+		public string ToJSON(int indent) => Value?.ToJsonString() ?? "";
 	}
 }
