@@ -47,6 +47,13 @@ public abstract class GameTest
 		Command("click CloseTutorial");
 	}
 
+	protected static void RetryFirstLevel()
+	{
+		Command("click Retry");
+		Command("wait 1");
+		Command("click CloseTutorial");
+	}
+
 	protected static string Lose() => Command("tap 400 300") + Command("tap 400 300") + Command("tap 400 300") + Command("wait 3.5");
 
 	protected static string Win() => Command("hit Target1 Ground") + Command("hit Target2 Ground");

@@ -155,16 +155,12 @@ public class LevelTests : GameTest
 		Assert.Contains("[Ad] showing video", Lose());
 
 		GamePreferences.singleton.ENABLE_UNITY_ADS = false;
-		Command("click Retry");
-		Command("wait 1");
-		Command("click CloseTutorial");
+		RetryFirstLevel();
 		Assert.DoesNotContain("[Ad]", Lose());
 
 		GamePreferences.singleton.ENABLE_UNITY_ADS = true;
 		SaveSystemManager.PaidToRemoveAds();
-		Command("click Retry");
-		Command("wait 1");
-		Command("click CloseTutorial");
+		RetryFirstLevel();
 		Assert.DoesNotContain("[Ad]", Lose());
 	}
 }

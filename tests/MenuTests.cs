@@ -110,9 +110,7 @@ public class MenuTests : GameTest
 		PlayFirstLevel();
 		Command("tap 400 300");
 		Win();
-		Command("click Retry");
-		Command("wait 1");
-		Command("click CloseTutorial");
+		RetryFirstLevel();
 		Command("tap 400 300");
 		Command("tap 400 300");
 		Command("tap 400 300");
