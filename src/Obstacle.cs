@@ -50,8 +50,8 @@ public class Obstacle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pushes every Rigidbody within explosionRadius, including this obstacle's own. The force
-	/// grows with distance, so at 2 units and 300 force the value passed is 600.
+	/// Pushes every Rigidbody within explosionRadius, including this obstacle's own, with
+	/// explosionForce; AddExplosionForce weakens it with distance.
 	/// </summary>
 	void ApplyExplosionForce()
 	{
@@ -62,9 +62,7 @@ public class Obstacle : MonoBehaviour
 
 			if (rb != null)
 			{
-				float distance = Vector3.Distance(transform.position, rb.position);
-
-				rb.AddExplosionForce(distance * explosionForce, transform.position, explosionRadius);
+				rb.AddExplosionForce(explosionForce, transform.position, explosionRadius);
 			}
 		}
 	}

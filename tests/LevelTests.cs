@@ -42,12 +42,13 @@ public class LevelTests : GameTest
 	{
 		PlayFirstLevel();
 		Command("tap 400 300");
+		GameObject.Find("ExplosiveObstacle").transform.position = new Vector3(0.5f, 0f, 10f);
 		Assert.Contains("[Sound] Explosion", Command("hit Projectile(Clone) ExplosiveObstacle"));
 		Assert.False(IsActive("ExplosiveObstacle"));
 		Assert.True(IsActive("Explosion(Clone)"));
-		// 300 times the distance of 1, falling off to two thirds at that distance in a radius of 3.
-		Assert.Equal(-200f, Find<Rigidbody>("Target1").velocity.x, 3);
-		Assert.Equal(200f, Find<Rigidbody>("Target2").velocity.x, 3);
+		// 300 falling off linearly to nothing at the radius of 3: the nearer body flies harder.
+		Assert.Equal(-250f, Find<Rigidbody>("Target1").velocity.x, 3);
+		Assert.Equal(150f, Find<Rigidbody>("Target2").velocity.x, 3);
 	}
 
 	[Fact]
