@@ -144,8 +144,8 @@ public class GameplayUIController : MonoBehaviour
 
             nextLevelButton.gameObject.SetActive(!isLastLevel);
 
-            // Finishing the last level replaces the won text with the game completed text.
-            if (levelAlreadyCompleted == true && isLastLevel == true)
+            // Winning the last level replaces the won text with the game completed text.
+            if (gameWon == true && levelAlreadyCompleted == true && isLastLevel == true)
             {
                 gameOverText.text = gameCompletedString;
             }
