@@ -68,7 +68,7 @@ public class LevelUIElement : MonoBehaviour
         }
 
         //activate stars obtained
-        for (int i = 0; i < currentLevel.starsObtained; i++)
+        for (int i = 0; i < currentLevel.starsObtained && i < starsImagesList.Count; i++)
         {
             if (starsImagesList[i] != null)
                 starsImagesList[i].gameObject.SetActive(true);
