@@ -57,10 +57,11 @@ public class SplashSceneManager : MonoBehaviour {
 
 		for (int i = 0; i < splashSceneElementsList.Count; i++)
 		{
+			int index = i;
 			splashSceneElementsList[i].elementImage.gameObject.SetActive(true);
 			splashSceneElementsList[i].elementImage.DOFade(1.0f, splashSceneElementsList[i].fadeDuration).SetEase(splashSceneElementsList[i].fadeEase) 
-			.OnComplete(delegate { splashSceneElementsList[i].elementImage.DOFade(0.0f, splashSceneElementsList[i].fadeDuration).SetEase(splashSceneElementsList[i].fadeEase) 
-			.OnComplete( delegate { splashSceneElementsList[i].elementImage.gameObject.SetActive(false); }); });
+			.OnComplete(delegate { splashSceneElementsList[index].elementImage.DOFade(0.0f, splashSceneElementsList[index].fadeDuration).SetEase(splashSceneElementsList[index].fadeEase) 
+			.OnComplete( delegate { splashSceneElementsList[index].elementImage.gameObject.SetActive(false); }); });
 			yield return new WaitForSeconds(splashSceneElementsList[i].fadeDuration * 2 + durationBetweenElements);
 		}
 
