@@ -40,7 +40,7 @@ public class LevelManager : MonoBehaviour
         }
     }
 
-    private void LevelLoaded(Scene arg0, LoadSceneMode arg1)
+    private void LevelLoaded(Scene scene, LoadSceneMode mode)
     {
         // Save data is read only when the menu scene loads; other scenes keep the levels already
         // loaded.
