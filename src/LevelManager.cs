@@ -290,7 +290,7 @@ public class LevelManager : MonoBehaviour
     public bool CheckIfCurrentLevelIsLastLevel()
     {
         // Also false when levels is empty and the index is 0.
-        return currentLevelIndex == levels.Count - 1 ? true : false;
+        return currentLevelIndex == levels.Count - 1;
     }
 
     public bool CheckIfCurrentLevelIsFinished()
