@@ -150,8 +150,6 @@ public class GameplayUIController : MonoBehaviour
                 gameOverText.text = gameCompletedString;
             }
 		}
-
-		continueButton.gameObject.SetActive(continueButton.gameObject.activeSelf);
 	}
 
 	public void UIButton_ContinueGame()
