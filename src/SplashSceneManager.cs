@@ -109,7 +109,7 @@ public class SplashSceneManager : MonoBehaviour {
 
 
 				//change reference to new ui element.
-				splashSceneUIElement.elementImage = newUIElement.GetComponent<Image>(); 
+				splashSceneUIElement.elementImage = newUIElement; 
 			} 
 			else
 			{ 
