@@ -12,12 +12,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     public const string PRODUCT_REMOVE_ADS = "removeads";
 
-    // Apple App Store-specific product identifier for the subscription product.
-    private static string kProductNameAppleSubscription = "com.unity3d.subscription.new";  
-
-    // Google Play Store-specific product identifier subscription product.
-    private static string kProductNameGooglePlaySubscription = "com.unity3d.subscription.original";
-
     private void Awake()
     {
         if (IAPManager.singleton == null)
